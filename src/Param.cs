@@ -52,7 +52,7 @@ namespace SydeNex
             }
             else
             {
-                return (IComparable)typeof(BitConverter).GetMethod($"To{typeName}").Invoke(null, new object[] { BitConverter.GetBytes(value), 0 });
+                return (IComparable)typeof(BitConverter).GetMethod($"To{typeName}", new Type[] { typeof(byte[]), typeof(int) }).Invoke(null, new object[] { BitConverter.GetBytes(value), 0 });
             }
         }
         /// <summary>
