@@ -255,10 +255,10 @@ namespace SydeNex
         private void Viewport3D_main_MouseWheel(object sender, MouseWheelEventArgs e)
         {
             double d = (double)(-e.Delta);
-            // The distance may grow only from 20 or less, may shrink only from above 150, and may
+            // The distance may grow only from 20 or less, may shrink only from 150 or more, and may
             // move either way in between. Each step is Delta * 0.1, so one standard notch of 120
             // moves the camera 12 units.
-            if ((camera_Translate_trans.OffsetX <= 20 && d > 0) || (camera_Translate_trans.OffsetX > 20 && camera_Translate_trans.OffsetX < 150) || (camera_Translate_trans.OffsetX > 150 && d < 0))
+            if ((camera_Translate_trans.OffsetX <= 20 && d > 0) || (camera_Translate_trans.OffsetX > 20 && camera_Translate_trans.OffsetX < 150) || (camera_Translate_trans.OffsetX >= 150 && d < 0))
             {
                 camera_Translate_trans.OffsetX += d * 0.1;
                 // Only the position changes here. Scaling the radius leaves the direction toward

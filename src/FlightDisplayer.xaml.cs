@@ -257,9 +257,9 @@ namespace SydeNex
         {
             double delta = -e.Delta;
             // Zoom stays roughly between 20 and 150: at or below 20 only zooming out is allowed,
-            // above 150 only zooming in. A value of exactly 150 matches no branch and locks the
-            // wheel. One wheel notch (Delta 120) moves the camera 12 units.
-            if ((camera_Translate_trans.OffsetX <= 20 && (delta > 0)) || (camera_Translate_trans.OffsetX > 20 && camera_Translate_trans.OffsetX < 150) || (camera_Translate_trans.OffsetX > 150 && delta < 0))
+            // at or above 150 only zooming in. One wheel notch (Delta 120) moves the camera 12
+            // units.
+            if ((camera_Translate_trans.OffsetX <= 20 && (delta > 0)) || (camera_Translate_trans.OffsetX > 20 && camera_Translate_trans.OffsetX < 150) || (camera_Translate_trans.OffsetX >= 150 && delta < 0))
             {
                 camera_Translate_trans.OffsetX += delta * 0.1;
                 //设置聚光灯

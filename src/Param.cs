@@ -81,7 +81,7 @@ namespace SydeNex
         {
             if (paramType == ParamType.Int8 || paramType == ParamType.UInt8)
             {
-                return BitConverter.ToSingle(new byte[4] { (byte)UpdateValue, 0, 0, 0 }, 0);
+                return BitConverter.ToSingle(new byte[4] { (byte)Convert.ToInt32(UpdateValue), 0, 0, 0 }, 0);
             }
             else
             {
