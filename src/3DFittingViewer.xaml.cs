@@ -239,6 +239,9 @@ namespace SydeNex
             item.Position = new Point3D(-25, 20, -25);
             item.Text = "20";
             textGroup.Items.Add(item);
+            // Adding to the list raises no change, so the group is handed a new list holding both
+            // labels, and is rebuilt with the second one too.
+            textGroup.Items = new List<BillboardTextItem>(textGroup.Items);
             textGroup.IsEnabled = true;
 
             BillboardTextVisual3D textVisual = new BillboardTextVisual3D();

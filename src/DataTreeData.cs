@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows.Media;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
@@ -97,6 +98,9 @@ namespace SydeNex
         /// Tri-state: null means some but not all children are checked.
         /// </summary>
         private bool? isSelected = false;
+        // The children whose changes are listened to. Clear raises a reset that carries no old
+        // items, so these are unhooked then.
+        private List<DataTreeData> hooked = new List<DataTreeData>();
         public DataTreeGroup(string Name)
         {
             this.Name=Name;
@@ -115,12 +119,22 @@ namespace SydeNex
                 foreach (DataTreeData item in e.OldItems)
                 {
                     item.PropertyChanged-=Item_PropertyChanged;
+                    hooked.Remove(item);
                 }
+            }
+            if (e.Action==NotifyCollectionChangedAction.Reset)
+            {
+                foreach (DataTreeData item in hooked)
+                {
+                    item.PropertyChanged-=Item_PropertyChanged;
+                }
+                hooked.Clear();
             }
             //计算选中状态
             if (this.Children.Count==0)
             {
                 isSelected=false;
+                NotifyPropertyChanged("IsSelected");
                 return;
             }
             // New items are hooked before the count, so a later check or uncheck on them updates
@@ -131,6 +145,7 @@ namespace SydeNex
                 foreach (DataTreeData item in e.NewItems)
                 {
                     item.PropertyChanged+=Item_PropertyChanged;
+                    hooked.Add(item);
                 }
             }
             //统计选中
@@ -248,6 +263,8 @@ namespace SydeNex
         }
         public event PropertyChangedEventHandler PropertyChanged;
         private bool? isSelected = false;
+        // The groups whose changes are listened to, unhooked on a reset as in DataTreeGroup.
+        private List<DataTreeGroup> hooked = new List<DataTreeGroup>();
         public DataTreeMAVGroup(string Name)
         {
             this.Name=Name;
@@ -266,12 +283,22 @@ namespace SydeNex
                 foreach (DataTreeGroup item in e.OldItems)
                 {
                     item.PropertyChanged-=Item_PropertyChanged;
+                    hooked.Remove(item);
                 }
+            }
+            if (e.Action==NotifyCollectionChangedAction.Reset)
+            {
+                foreach (DataTreeGroup item in hooked)
+                {
+                    item.PropertyChanged-=Item_PropertyChanged;
+                }
+                hooked.Clear();
             }
             //计算选中状态
             if (this.Children.Count==0)
             {
                 isSelected=false;
+                NotifyPropertyChanged("IsSelected");
                 return;
             }
             if (e.NewItems!=null)
@@ -280,20 +307,27 @@ namespace SydeNex
                 foreach (DataTreeGroup item in e.NewItems)
                 {
                     item.PropertyChanged+=Item_PropertyChanged;
+                    hooked.Add(item);
                 }
             }
             //统计选中
             int count = 0;
+            int mixed = 0;
             foreach (DataTreeGroup item in this.Children)
             {
-                // A mixed (null) group is not counted as checked here. The same rule as the
-                // recount in Item_PropertyChanged applies.
+                // A mixed (null) group is not counted as checked here, but it keeps the top level
+                // from showing unchecked. The same rule as the recount in Item_PropertyChanged
+                // applies.
                 if (item.IsSelected==true)
                 {
                     count++;
                 }
+                else if (item.IsSelected==null)
+                {
+                    mixed++;
+                }
             }
-            if (count==0)
+            if (count==0&&mixed==0)
             {
                 isSelected=false;
                 NotifyPropertyChanged("IsSelected");
@@ -325,17 +359,22 @@ namespace SydeNex
                 }
                 //统计选中
                 int count = 0;
+                int mixed = 0;
                 foreach (DataTreeGroup item in this.Children)
                 {
-                    // Only groups that are fully checked count. A group in the mixed state counts
-                    // as unchecked, so two groups, one mixed and one unchecked, give false rather
-                    // than null. Two checked and one mixed give null.
+                    // Only groups that are fully checked count as checked. A group in the mixed
+                    // state makes the top level mixed, so two groups, one mixed and one
+                    // unchecked, give null. Two checked and one mixed give null.
                     if (item.IsSelected==true)
                     {
                         count++;
                     }
+                    else if (item.IsSelected==null)
+                    {
+                        mixed++;
+                    }
                 }
-                if (count==0)
+                if (count==0&&mixed==0)
                 {
                     isSelected=false;
                     NotifyPropertyChanged("IsSelected");

@@ -13,7 +13,7 @@ namespace SydeNex
     {
         /// <summary>
         /// Keyed by full assembly name. After an assembly is handed out once, its entry becomes
-        /// null, so a second request for the same name throws.
+        /// null, so a second request for the same name is left to the runtime.
         /// </summary>
         private static Dictionary<string, Assembly> Dlls = new Dictionary<string, Assembly>();
         private static Dictionary<string, object> Assemblies = new Dictionary<string, object>();
@@ -30,7 +30,9 @@ namespace SydeNex
                     return assem;
                 }
             }
-            throw new System.DllNotFoundException(DllName);
+            // Not ours (a satellite, another handler's, or one handed out already): null lets the
+            // runtime go on resolving it.
+            return null;
         }
         public static void RegistDLL()
         {
@@ -55,16 +57,18 @@ namespace SydeNex
                 {
                     try
                     {
-                        Stream s = ThisAssembly.GetManifestResourceStream(Name);
-                        byte[] data = new byte[s.Length];
-                        s.Read(data, 0, (int)s.Length);
-                        // Loading from a byte array gives an assembly with no file location.
-                        // Resources that fail to read or load are skipped silently, and when two
-                        // resources share a full name the first one loaded wins.
-                        var AssemblyDLL = Assembly.Load(data);
-                        if (Dlls.ContainsKey(AssemblyDLL.FullName))
-                            continue;
-                        Dlls[AssemblyDLL.FullName] = AssemblyDLL;
+                        using (Stream s = ThisAssembly.GetManifestResourceStream(Name))
+                        {
+                            byte[] data = new byte[s.Length];
+                            s.Read(data, 0, (int)s.Length);
+                            // Loading from a byte array gives an assembly with no file location.
+                            // Resources that fail to read or load are skipped silently, and when two
+                            // resources share a full name the first one loaded wins.
+                            var AssemblyDLL = Assembly.Load(data);
+                            if (Dlls.ContainsKey(AssemblyDLL.FullName))
+                                continue;
+                            Dlls[AssemblyDLL.FullName] = AssemblyDLL;
+                        }
                     }
                     catch { }
                 }

@@ -8,7 +8,7 @@ namespace SydeNex.Tests
     public class LoadResourceDLLTests
     {
         [Fact]
-        public void RegistDLL_HandsOutEachEmbeddedDllOnceAndRefusesOtherNames()
+        public void RegistDLL_HandsOutEachEmbeddedDllOnceAndLeavesOtherNamesToTheRuntime()
         {
             // As in App's constructor: the calling assembly, here this one, holds the ".dll"
             // resources. The GMap stand-in is one of them, and is kept out of the output folder.
@@ -19,11 +19,12 @@ namespace SydeNex.Tests
             Assert.Equal(name, served.FullName);
             Assert.Equal("", served.Location);
 
-            // The runtime wraps what the handler throws.
-            var again = Assert.Throws<FileLoadException>(() => Assembly.Load(name));
-            Assert.IsType<DllNotFoundException>(again.InnerException);
-            var never = Assert.Throws<FileLoadException>(() => Assembly.Load("NeverEmbedded, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"));
-            Assert.IsType<DllNotFoundException>(never.InnerException);
+            // For a name it does not hold, or holds no more, the handler answers null, so the
+            // runtime's own not-found comes back, unwrapped.
+            var again = Assert.Throws<FileNotFoundException>(() => Assembly.Load(name));
+            Assert.Null(again.InnerException);
+            var never = Assert.Throws<FileNotFoundException>(() => Assembly.Load("NeverEmbedded, Version=1.0.0.0, Culture=neutral, PublicKeyToken=null"));
+            Assert.Null(never.InnerException);
         }
     }
 }
