@@ -121,14 +121,13 @@ namespace SydeNex
         private Quaternion Quaternion_Integral(Quaternion quat, Vector3D delta_angle0)
         {
             Quaternion q = new Quaternion();
-            Vector3D delta_quat = delta_angle0;
             // This is q + ½·q⊗(0,ω), one Euler step of the quaternion derivative. Without the
             // Normalize that follows, the length grows with every call and the rotation would
             // start to scale.
-            q.W = quat.W + 0.5 * (-quat.X * delta_quat.X - quat.Y * delta_quat.Y - quat.Z * delta_quat.Z);
-            q.X = quat.X + 0.5 * (quat.W * delta_quat.X + quat.Y * delta_quat.Z - quat.Z * delta_quat.Y);
-            q.Y = quat.Y + 0.5 * (quat.W * delta_quat.Y - quat.X * delta_quat.Z + quat.Z * delta_quat.X);
-            q.Z = quat.Z + 0.5 * (quat.W * delta_quat.Z + quat.X * delta_quat.Y - quat.Y * delta_quat.X);
+            q.W = quat.W + 0.5 * (-quat.X * delta_angle0.X - quat.Y * delta_angle0.Y - quat.Z * delta_angle0.Z);
+            q.X = quat.X + 0.5 * (quat.W * delta_angle0.X + quat.Y * delta_angle0.Z - quat.Z * delta_angle0.Y);
+            q.Y = quat.Y + 0.5 * (quat.W * delta_angle0.Y - quat.X * delta_angle0.Z + quat.Z * delta_angle0.X);
+            q.Z = quat.Z + 0.5 * (quat.W * delta_angle0.Z + quat.X * delta_angle0.Y - quat.Y * delta_angle0.X);
             q.Normalize();
             return q;
         }
@@ -230,7 +229,7 @@ namespace SydeNex
             item = new BillboardTextItem();
             item.Position =new Point3D(-25,10,-25);
             item.Text = "10";
-            textGroup.BorderBrush = System.Windows.Media.Brushes.Black;
+            textGroup.BorderBrush = Brushes.Black;
             textGroup.FontSize = 10;
             textGroup.Items = new List<BillboardTextItem>();
             textGroup.Items.Add(item);

@@ -254,7 +254,7 @@ namespace SydeNex
 
         private void Viewport3D_main_MouseWheel(object sender, MouseWheelEventArgs e)
         {
-            double d = (double)(-e.Delta);
+            double d = -e.Delta;
             // The distance may grow only from 20 or less, may shrink only from 150 or more, and may
             // move either way in between. Each step is Delta * 0.1, so one standard notch of 120
             // moves the camera 12 units.
