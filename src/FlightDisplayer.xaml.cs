@@ -79,10 +79,10 @@ namespace SydeNex
             jiang_Animation = new DoubleAnimation[4];
             jiang_droneBase_Rotation = new RotateTransform3D[4];
             jiang_droneBase_translate = new TranslateTransform3D[4];
-            ModelVisual3D doughnutVisual3d1 = new ModelVisual3D();
+            ModelVisual3D jiang_visual1 = new ModelVisual3D();
             // Model_Jiang1 is shown twice, so one visual gets a clone; propeller 2 uses the
             // original group.
-            doughnutVisual3d1.Content = Model_Jiang1.Clone();
+            jiang_visual1.Content = Model_Jiang1.Clone();
             jiang_TranslateTransform3D[0] = new TranslateTransform3D(10.9, 10.9, 1.8);
             jiang_Rotation[0] = new AxisAngleRotation3D(new Vector3D(0, 0, 1), 0);
             jiang_RotateTransform3D[0] = new RotateTransform3D(jiang_Rotation[0]);
@@ -93,7 +93,7 @@ namespace SydeNex
             Transform3DGroup transform3DGroup = new Transform3DGroup();
             transform3DGroup.Children.Add(jiang_RotateTransform3D[0]);
             transform3DGroup.Children.Add(jiang_TranslateTransform3D[0]);
-            doughnutVisual3d1.Transform = transform3DGroup;
+            jiang_visual1.Transform = transform3DGroup;
 
             // One full turn every 0.8 s, looping forever; reversing From and To reverses the spin
             // direction.
@@ -107,8 +107,8 @@ namespace SydeNex
             transform3DGroup.Children.Add(jiang_droneBase_Rotation[0]);
             transform3DGroup.Children.Add(jiang_droneBase_translate[0]);
 
-            ModelVisual3D doughnutVisual3d2 = new ModelVisual3D();
-            doughnutVisual3d2.Content = Model_Jiang1;
+            ModelVisual3D jiang_visual3 = new ModelVisual3D();
+            jiang_visual3.Content = Model_Jiang1;
             jiang_Rotation[2] = new AxisAngleRotation3D(new Vector3D(0, 0, 1), 0);
             jiang_TranslateTransform3D[2] = new TranslateTransform3D(-10.9, -10.9, 1.8);
             jiang_RotateTransform3D[2] = new RotateTransform3D(jiang_Rotation[2]);
@@ -116,7 +116,7 @@ namespace SydeNex
             transform3DGroup = new Transform3DGroup();
             transform3DGroup.Children.Add(jiang_RotateTransform3D[2]);
             transform3DGroup.Children.Add(jiang_TranslateTransform3D[2]);
-            doughnutVisual3d2.Transform = transform3DGroup;
+            jiang_visual3.Transform = transform3DGroup;
 
             jiang_Animation[2] = new DoubleAnimation(0, 360, new Duration(TimeSpan.FromSeconds(0.8)));
             jiang_Animation[2].RepeatBehavior = RepeatBehavior.Forever;
@@ -127,13 +127,13 @@ namespace SydeNex
             transform3DGroup.Children.Add(jiang_droneBase_Rotation[2]);
             transform3DGroup.Children.Add(jiang_droneBase_translate[2]);
 
-            Viewport3D_main.Children.Add(doughnutVisual3d1);
-            Viewport3D_main.Children.Add(doughnutVisual3d2);
+            Viewport3D_main.Children.Add(jiang_visual1);
+            Viewport3D_main.Children.Add(jiang_visual3);
 
 
 
-            ModelVisual3D doughnutVisual3d3 = new ModelVisual3D();
-            doughnutVisual3d3.Content = Model_Jiang2.Clone();
+            ModelVisual3D jiang_visual2 = new ModelVisual3D();
+            jiang_visual2.Content = Model_Jiang2.Clone();
             jiang_TranslateTransform3D[1] = new TranslateTransform3D(-10.9, 10.9, 1.8);
             jiang_Rotation[1] = new AxisAngleRotation3D(new Vector3D(0, 0, 1), 0);
             jiang_RotateTransform3D[1] = new RotateTransform3D(jiang_Rotation[1]);
@@ -141,7 +141,7 @@ namespace SydeNex
             transform3DGroup = new Transform3DGroup();
             transform3DGroup.Children.Add(jiang_RotateTransform3D[1]);
             transform3DGroup.Children.Add(jiang_TranslateTransform3D[1]);
-            doughnutVisual3d3.Transform = transform3DGroup;
+            jiang_visual2.Transform = transform3DGroup;
 
             jiang_Animation[1] = new DoubleAnimation(360, 0, new Duration(TimeSpan.FromSeconds(0.8)));
             jiang_Animation[1].RepeatBehavior = RepeatBehavior.Forever;
@@ -152,8 +152,8 @@ namespace SydeNex
             transform3DGroup.Children.Add(jiang_droneBase_Rotation[1]);
             transform3DGroup.Children.Add(jiang_droneBase_translate[1]);
 
-            ModelVisual3D doughnutVisual3d4 = new ModelVisual3D();
-            doughnutVisual3d4.Content = Model_Jiang2;
+            ModelVisual3D jiang_visual4 = new ModelVisual3D();
+            jiang_visual4.Content = Model_Jiang2;
             jiang_TranslateTransform3D[3] = new TranslateTransform3D(10.9, -10.9, 1.8);
             jiang_Rotation[3] = new AxisAngleRotation3D(new Vector3D(0, 0, 1), 0);
             jiang_RotateTransform3D[3] = new RotateTransform3D(jiang_Rotation[3]);
@@ -161,7 +161,7 @@ namespace SydeNex
             transform3DGroup = new Transform3DGroup();
             transform3DGroup.Children.Add(jiang_RotateTransform3D[3]);
             transform3DGroup.Children.Add(jiang_TranslateTransform3D[3]);
-            doughnutVisual3d4.Transform = transform3DGroup;
+            jiang_visual4.Transform = transform3DGroup;
 
             jiang_Animation[3] = new DoubleAnimation(360, 0, new Duration(TimeSpan.FromSeconds(0.8)));
             jiang_Animation[3].RepeatBehavior = RepeatBehavior.Forever;
@@ -172,8 +172,8 @@ namespace SydeNex
             transform3DGroup.Children.Add(jiang_droneBase_Rotation[3]);
             transform3DGroup.Children.Add(jiang_droneBase_translate[3]);
 
-            Viewport3D_main.Children.Add(doughnutVisual3d3);
-            Viewport3D_main.Children.Add(doughnutVisual3d4);
+            Viewport3D_main.Children.Add(jiang_visual2);
+            Viewport3D_main.Children.Add(jiang_visual4);
 
 
 
